@@ -92,11 +92,12 @@ public class AchievementsModel : MonoBehaviour
 			}
 
 			// Progress is kept locally only; the service sees a single unlock when the threshold
-			// is crossed, e.g. 4,900,000 + 150,000 unlocks.
+			// is crossed, e.g. 4,900,000 + 150,000 unlocks. The progress entry would block
+			// UnlockAchievement, so the unlock goes to the service directly.
 			IncrementAchievement(achievementId, score, false);
 			if (GetAchievementProgress(achievementId) >= requiredAccumulation)
 			{
-				UnlockAchievement (achievementId);
+				GPGManager.instance.UnlockAchievement (achievementId);
 			}
 		}
 		else if (achievementId == GPGConstants.achievement_gotta_rock_that)

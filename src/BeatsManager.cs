@@ -359,11 +359,12 @@ public class BeatsManager : MonoBehaviour
 				
 			if (currentMusicSource != null)
 			{
-				// timeSamples going backwards means the music looped, so counting restarts from 0.
+				// timeSamples going backwards means the music looped, so the last beat's sample moves back
+				// by the clip's length and the beat on the loop point still falls.
 				if (currentMusicSource.timeSamples - lastSample < 0)
 				{
 					Debug.Log("LOOP");
-					lastSample = 0;
+					lastSample -= currentMusicSource.clip.samples;
 				}
 				
 				

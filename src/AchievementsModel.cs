@@ -68,11 +68,11 @@ public class AchievementsModel : MonoBehaviour
 
 	public void UnlockAchievement(string achievementId)
 	{
-		// Only the first unlock for an id is stored and reported; any existing progress entry,
-		// even 0, blocks the unlock call.
-		if (!achievementsProgress.ContainsKey(achievementId))
+		// Only the first unlock for an id is stored and reported; progress 0, or none, is not yet
+		// unlocked.
+		if (GetAchievementProgress(achievementId) == 0)
 		{
-			achievementsProgress.Add(achievementId, 1);
+			SetAchievement(achievementId, 1);
 			GPGManager.instance.UnlockAchievement(achievementId);
 		}
 	}

@@ -137,8 +137,9 @@ public class BeatsManager : MonoBehaviour
 		var timeError = 0f;
 		
 		// Early in the interval means just after the last beat (positive error); late means just
-		// before the next (negative error). Anything else is off the beat.
-		if (timeUntilNextBeat + allowableError >= waitTime)
+		// before the next (negative error). Where the two windows overlap, the nearer beat is taken.
+		// Anything else is off the beat.
+		if (timeUntilNextBeat + allowableError >= waitTime && timeUntilNextBeat * 2f > waitTime)
 		{
 			timeError = (waitTime - timeUntilNextBeat);
 		}
@@ -186,7 +187,7 @@ public class BeatsManager : MonoBehaviour
 		var waitTime = GetWaitTime();
 		var timeError = 0f;
 		
-		if (timeUntilNextBeat + allowableError >= waitTime)
+		if (timeUntilNextBeat + allowableError >= waitTime && timeUntilNextBeat * 2f > waitTime)
 		{
 			timeError = (waitTime - timeUntilNextBeat);
 		}
@@ -405,7 +406,7 @@ public class BeatsManager : MonoBehaviour
 						
 						ScoreManager.instance.ClearCombo();
 						
-						RemoveBeat(currentBeat - 2);
+						RemoveBeat(beat.beatCount);
 					}
 					
 				

@@ -51,6 +51,10 @@ public class JobTests : SceneTest
 		TapBeat(12);
 		Assert.Equal(4, Score.combo);
 		Assert.Equal(90, RockBarScript.instance.rockage);
+
+		// Nearer its own beat than the last one, an earlier tap still scores it.
+		TapBeat(14, 0.2f);
+		Assert.Equal(5, Score.combo);
 		Assert.Matches(hitLines, Printed);
 	}
 
@@ -138,6 +142,7 @@ public class JobTests : SceneTest
 	{
 		var achievements = AchievementsModel.instance;
 		var reported = PlayGamesPlatform.Instance.reported;
+		achievements.LoadAchievements(new Dictionary<string, object> { { GPGConstants.achievement_gotta_rock_that, 0 } });
 		Assert.True(achievements.IsSongLocked(MusicClip.LeFunk));
 		achievements.CheckAchievement(GPGConstants.achievement_gotta_rock_that, 250000);
 		Assert.Equal(100.0, reported[AchievementType.Highscore]);

@@ -56,9 +56,9 @@ public abstract class SceneTest : IDisposable
 	}
 
 	// Touches a dot and lifts just before the beat.
-	protected static void TapBeat(int beat)
+	protected static void TapBeat(int beat, float within = 0.07f)
 	{
-		UntilBeat(beat);
+		UntilBeat(beat, within);
 		Touch(TouchPhase.Began, Screen(2, 2));
 		Touch(TouchPhase.Ended, Screen(2, 2));
 	}

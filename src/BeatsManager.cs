@@ -141,24 +141,23 @@ public class BeatsManager : MonoBehaviour
 		// Anything else is off the beat.
 		if (timeUntilNextBeat + allowableError >= waitTime && timeUntilNextBeat * 2f > waitTime)
 		{
-			timeError = (waitTime - timeUntilNextBeat);
+			timeError = waitTime - timeUntilNextBeat;
 		}
 		else if (timeUntilNextBeat <= allowableError)
 		{
-			timeError = (0f - timeUntilNextBeat);
+			timeError = -timeUntilNextBeat;
 		}
 		else
 		{
 			return;
 		}
 			
-		Beat beat = null;
 		// A negative error means the press came before the beat that is about to arrive, which is
 		// currentBeat; a positive one means it came after the beat that has just gone, currentBeat
 		// - 1.
 		var beatIndex = timeError < 0f ? currentBeat : currentBeat - 1;
 		
-		beat = FindBeat(beatIndex);
+		var beat = FindBeat(beatIndex);
 		
 		if (beat != null && beat.beatLength > 0 && beat.color == color)
 		{
@@ -189,11 +188,11 @@ public class BeatsManager : MonoBehaviour
 		
 		if (timeUntilNextBeat + allowableError >= waitTime && timeUntilNextBeat * 2f > waitTime)
 		{
-			timeError = (waitTime - timeUntilNextBeat);
+			timeError = waitTime - timeUntilNextBeat;
 		}
 		else if (timeUntilNextBeat <= allowableError)
 		{
-			timeError = (0f - timeUntilNextBeat);
+			timeError = -timeUntilNextBeat;
 		}
 		else
 		{
@@ -241,9 +240,7 @@ public class BeatsManager : MonoBehaviour
 		}
 		else
 		{
-			Beat beat = null;
-			
-			beat = FindBeat(beatIndex);
+			var beat = FindBeat(beatIndex);
 			
 			// A plain tap can only hit a beat of length 0; a held beat has to be started through
 			// CheckForBeatStart.
@@ -376,7 +373,7 @@ public class BeatsManager : MonoBehaviour
 						onBeatHandler(currentBeat, waitTime);
 					}
 					
-					currentBeat = currentBeat + 1;
+					currentBeat++;
 					
 					Beat beat = null;
 					
@@ -419,14 +416,14 @@ public class BeatsManager : MonoBehaviour
 						
 						lastSample = currentMusicSource.timeSamples - diff;
 						// One beat in samples. Example: 44100 Hz at 0.5 s per beat gives 22050.
-						nextSample = (int)((float)currentMusicSource.clip.frequency * waitTime);
+						nextSample = (int)(currentMusicSource.clip.frequency * waitTime);
 					}
 				}
 			}
 	
 			if (currentMusicSource != null && currentMusicSource.clip != null)
 			{
-				timeUntilNextBeat = (float)(lastSample + nextSample - currentMusicSource.timeSamples) / (float)currentMusicSource.clip.frequency;
+				timeUntilNextBeat = (float)(lastSample + nextSample - currentMusicSource.timeSamples) / currentMusicSource.clip.frequency;
 			}
 	
 

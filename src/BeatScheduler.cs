@@ -139,8 +139,7 @@ public class BeatScheduler : MonoBehaviour
 	
 	private void InitializeBeatChunks()
 	{
-		var filename = "Documents/BeatChunks";
-		var file = GHTool.LoadTextResource(filename);
+		var file = GHTool.LoadTextResource(GHConst.BEAT_CHUNK_INFO_FILE);
 		
 		if (file == null)
 		{

@@ -7,7 +7,7 @@ public class AnnouncerController : MonoBehaviour
 	/// Minimum gap in seconds between two announcer lines; the timer starts at 0 so the first line
 	/// always plays.
 	/// </summary>
-	float timeUntilNextAnnouncer, delayForAnnouncer = 5f;
+	float timeOfNextAnnouncer, delayForAnnouncer = 5f;
 	AnnouncerClip[] pumpUpClips = new AnnouncerClip[] {AnnouncerClip.Funktastic, AnnouncerClip.Groovalicious, AnnouncerClip.OhYeah, AnnouncerClip.YoureFelineTheGroove};
 	AnnouncerClip[] encourageClips = new AnnouncerClip[] {AnnouncerClip.HangInThere, AnnouncerClip.KeepTrying, AnnouncerClip.LetsGo, AnnouncerClip.MoveIt, AnnouncerClip.Oooooh, AnnouncerClip.PickUpThatBeat};
 
@@ -79,11 +79,11 @@ public class AnnouncerController : MonoBehaviour
 	/// </summary>
 	private void PlayAnnouncer(AnnouncerClip clip)
 	{
-		if (Time.time < timeUntilNextAnnouncer)
+		if (Time.time < timeOfNextAnnouncer)
 		{
 			return;
 		}
 		AudioManager.instance.PlayAnnouncer(clip);
-		timeUntilNextAnnouncer = Time.time + delayForAnnouncer;
+		timeOfNextAnnouncer = Time.time + delayForAnnouncer;
 	}
 }

@@ -42,9 +42,9 @@ public class DotScript : MonoBehaviour
         TouchModel.instance.touchMoveEvent -= PlayerHoldTouchHandler;
     }
 
-    public void SetDotColour(DotColour dotCoulour)
+    public void SetDotColour(DotColour dotColour)
     {
-        this.dotColour = dotCoulour;
+        this.dotColour = dotColour;
 
         // Sprite names are built from the colour name, e.g. "DotImage" + colour + "Empty" for the
         // unfilled look.
